@@ -1,4 +1,5 @@
 using System.Windows;
+using System.Windows.Controls.Primitives;
 
 namespace NewEC
 {
@@ -73,11 +74,24 @@ namespace NewEC
 		/// </summary>
 		public bool IsTurnable { get; set; }
 
+		public bool IsEmpty { get { return Content == null; } }
+
 		/// <summary>
 		/// Can place units here? Needed to reinforcements
 		/// </summary>
 		public bool CanPlace { get; set; }
 		#endregion
+
+		/// <summary>
+		/// The turn pad of the template turns the piece on this field.
+		/// </summary>
+		public override void OnApplyTemplate()
+		{
+			base.OnApplyTemplate();
+			var turnPad = GetTemplateChild("PART_TurnPad") as ButtonBase;
+			if (turnPad != null)
+				turnPad.Click += (s, e) => Activator.Instance.TurnPiece(Content as Piece);
+		}
 
 		#region Proxies
 		public int Col { get; set; }

@@ -44,6 +44,8 @@ namespace NewEC
                 // Closing always autosaves under one fixed name, overwriting the previous
                 // autosave, whether or not the game is dirty.
                 DataManager.SaveGame(board, Activator.Player, Activator.Opponent, "lastGame (autosave)");
+                // lets the shared resource controls go, so that the next game can show them
+                DataContext = null;
                 mainMenu.Show();
             };
         }

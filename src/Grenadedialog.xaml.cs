@@ -44,6 +44,7 @@ namespace NewEC
 			// The window binds to itself, so PlayerInfo and OpponentInfo must be set after
 			// construction and the notifications will update the lists.
 			DataContext = this;
+			AddHandler(Dice.RollDiceCompletedEvent, new RoutedEventHandler((s, e) => OnRollDiceCompleted(e.OriginalSource, e)));
 		}
 		#endregion
 

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace NewEC
+{
+    public partial class App : Application
+    {
+    }
+}
