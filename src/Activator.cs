@@ -639,8 +639,9 @@ namespace NewEC
             // no moving and no placement after turning, resourc markaibility must be recomputed
             Rules.NoPlacementAfterTurningPiece(piece, Player);
 
-            // resources are unmarked in general
+            // resources are unmarked in general, and so is the moving range
             UnMarkResources();
+            UnMarkEmptyFields();
 
             // attack range has changed
             Rules.MarkAttackRange(piece, Board);
@@ -721,6 +722,10 @@ namespace NewEC
             IsWaitingForLoserToChoose = false;
             Player.Pieces.ForEach(x => x.IsFighting = false);
             Opponent.Pieces.ForEach(x => x.IsFighting = false);
+            // the fight panel swaps both dice lists at the next turn change; a die still shown in
+            // one list cannot be shown in the other
+            Player.Dice.Clear();
+            Opponent.Dice.Clear();
             UnMarkAll();
             Player myPlayer = CheckDeadPlayerCondition();
             if (myPlayer != null) {
