@@ -319,7 +319,7 @@ namespace NewEC
                 state = State.Move;
                 IsReady = true;
             }
-            else if (sPiece != null && opPiece != null)
+            else if (sPiece != null && opPiece != null && sPiece.CanAttack(opPiece, Board))
             {
                 ActivationMessage = "Attack?";
                 state = State.Attack;
@@ -643,8 +643,9 @@ namespace NewEC
             UnMarkResources();
             UnMarkEmptyFields();
 
-            // attack range has changed
+            // attack range has changed, a selected opponent piece may be out of it now
             Rules.MarkAttackRange(piece, Board);
+            UpdateState();
         }
 
         /// <summary>

@@ -78,9 +78,10 @@ namespace NewEC
             var botCol = Color.FromArgb(156, bottomPlayer.Color.R, bottomPlayer.Color.G, bottomPlayer.Color.B);
 
 
+            // at 90 degrees the start colour is at the top
             board.Background = new LinearGradientBrush(
-                botCol,
                 topCol,
+                botCol,
                 90);
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Media.Imaging;
@@ -46,9 +47,17 @@ namespace NewEC
             // Transparency is applied to the GDI+ bitmap before it is turned into a WPF
             // BitmapSource.
             bm.MakeTransparent();
-            return Imaging.CreateBitmapSourceFromHBitmap(bm.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty,
+            // The BitmapSource is a copy, so the GDI handle and the GDI+ bitmap are freed after it.
+            IntPtr hBitmap = bm.GetHbitmap();
+            BitmapSource source = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty,
                 BitmapSizeOptions.FromEmptyOptions());
+            DeleteObject(hBitmap);
+            bm.Dispose();
+            return source;
         }
+
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
 
     }
 }
