@@ -184,9 +184,9 @@ namespace NewEC
             var leftscreen = WindowState == WindowState.Maximized ? 0 : this.Left;
             var xx = leftscreen + vb.ActualLeft(this) + vb.ActualWidth / 2 - 180;
             var topscreen = WindowState == WindowState.Maximized ? 0 : this.Top;
-            // The board is treated as 12 rows. With a 720-high view each row is 60, so row 5 gives
-            // 300-240 = 60 plus the view's top, never below 0.
-            double deltay = vb.ActualHeight / 12;
+            // With a 720-high view each row is 60, so row 5 gives 300-240 = 60 plus the view's top,
+            // never below 0.
+            double deltay = vb.ActualHeight / Board.NumberOfRows;
             var yy = Math.Max(0,
                 topscreen + vb.ActualTop(this) + minRow * deltay - 240);
             return new Point(xx, yy);
