@@ -237,7 +237,7 @@ namespace NewEC
             if (dirty)
             {
                 var result = CenteredMessage.ShowYesNoMessage("Save Game?", this);
-                if (result != null && result == true)
+                if (result == true)
                 {
                     SaveGameDialog();
                 }
