@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Media;
@@ -37,7 +38,7 @@ namespace NewEC
                 Defense = Piece.GetDefensePoints("General")
             };
             Pieces.Add(General);
-            Dice = new System.Collections.ObjectModel.ObservableCollection<Dice>();
+            Dice = new ObservableCollection<Dice>();
             // The constructor ends with Restart, so a new player starts in the same state as a
             // restarted one.
             Restart();
@@ -63,7 +64,7 @@ namespace NewEC
         }
 
 
-        public System.Collections.ObjectModel.ObservableCollection<Dice> Dice { get; private set; }
+        public ObservableCollection<Dice> Dice { get; private set; }
         public List<Resource> LimitedResources { get; set; }
         
         public List<Resource> UnlimitedResources
@@ -211,7 +212,7 @@ namespace NewEC
             // Only the last die to finish reports the result, after num completions.
             if (diceRollsLeft == 0)
             {
-                BestDice.CubeBrush = System.Windows.Media.Brushes.Yellow;
+                BestDice.CubeBrush = Brushes.Yellow;
                 // finished rolling! invoke result action available!
                 if (ResultAvailable != null)
                     ResultAvailable(this);
