@@ -58,7 +58,7 @@ namespace NewEC
 			if (isDamaged || direction != '0')
 			{
 				// This relies on the creation step above leaving the new piece in field.Content.
-				var piece = (field.Content as Piece);
+				var piece = field.Content as Piece;
 				piece.IsDamaged = isDamaged;
 				piece.Direction = direction;
 			}
