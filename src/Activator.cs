@@ -592,10 +592,10 @@ namespace NewEC
             UpdateState(); // "ok" and "cancel" buttons will be gone
 
             // end the game if the player has lost all Pieces and no reinforcement to re-enter any more
-            Player myPlayer = CheckDeadPlayerCondition();
-            if (myPlayer != null)
+            Player winner = CheckDeadPlayerCondition();
+            if (winner != null)
             {
-               GameOver(myPlayer);
+               GameOver(winner);
                return;
             }
             
@@ -728,9 +728,9 @@ namespace NewEC
             Player.Dice.Clear();
             Opponent.Dice.Clear();
             UnMarkAll();
-            Player myPlayer = CheckDeadPlayerCondition();
-            if (myPlayer != null) {
-                GameOver(myPlayer);
+            Player winner = CheckDeadPlayerCondition();
+            if (winner != null) {
+                GameOver(winner);
                 return;
             }
             if (Rules.MarkPiecesAndResources(Player, Board) == false)
